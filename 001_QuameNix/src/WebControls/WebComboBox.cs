@@ -330,7 +330,7 @@ namespace QuameNix.WebControls
 			{
 				if ( HttpContext.Current != null )
 				{
-					System.Random aux = (System.Random)HttpContext.Current.Cache.Get("RNum");
+					System.Random aux = (System.Random)HttpContext.Current.Cache.Get("RandomNumber");
 
 					if ( aux == null )
 					{
@@ -2479,9 +2479,13 @@ namespace QuameNix.WebControls
 					this.Page.RegisterRequiresPostBack(this);
 
 					// RegisterPostBackScript is a non-public Page method and is looked up by
-					// reflection. If it is not found, the call is skipped and no error is raised.
+					// reflection; Mono's Page names it RequiresPostBackScript. If neither is found,
+					// the call is skipped and no error is raised.
 					MethodInfo mi = typeof(Page).GetMethod("RegisterPostBackScript",BindingFlags.Instance | 
 						BindingFlags.NonPublic);
+
+					if ( mi == null )
+						mi = typeof(Page).GetMethod("RequiresPostBackScript",BindingFlags.Instance | BindingFlags.NonPublic);
 
 					if ( mi != null )
 						mi.Invoke(this.Page, new Object[]{});

@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.UI;
+
+namespace QuameNix.Tests
+{
+	/// <summary>
+	/// Hosts a temp copy of example/ (with the control's client files and bin/) in the real ASP.NET
+	/// pipeline, in its own domain. Test code only: it places a licence in that domain's provider
+	/// cache before any request.
+	/// </summary>
+	public class ExampleHost : MarshalByRefObject, IDisposable
+	{
+		string site;
+
+		public static ExampleHost Start()
+		{
+			string root = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "example")))
+				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+
+			string site = Path.Combine(Path.GetTempPath(), "wcb-site-" + Guid.NewGuid().ToString("N"));
+			Copy(Path.Combine(root, "example"), site);
+			Copy(Path.Combine(root, "001_QuameNix", "web"), site);
+			Directory.CreateDirectory(Path.Combine(site, "bin"));
+			foreach (Type t in new[] { typeof(ExampleHost), typeof(QuameNix.WebControls.WebComboBox) })
+				File.Copy(t.Assembly.Location, Path.Combine(site, "bin", Path.GetFileName(t.Assembly.Location)));
+
+			ExampleHost host = (ExampleHost)ApplicationHost.CreateApplicationHost(typeof(ExampleHost), "/", site);
+			host.site = site;
+			host.PlaceLicence();
+			return host;
+		}
+
+		static void Copy(string from, string to)
+		{
+			if (!Directory.Exists(from))
+				return;
+			Directory.CreateDirectory(to);
+			foreach (string file in Directory.GetFiles(from))
+				File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+			foreach (string dir in Directory.GetDirectories(from))
+				Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+		}
+
+		public void PlaceLicence()
+		{
+			TestLicence.Place(TestLicence.Valid());
+		}
+
+		/// <summary>GET the page when form is null, else POST the form-encoded body.</summary>
+		public string Request(string page, string form)
+		{
+			StringWriter output = new StringWriter();
+			WorkerRequest request = new WorkerRequest(page, output, form == null ? null : Encoding.UTF8.GetBytes(form));
+			HttpRuntime.ProcessRequest(request);
+			request.Done.WaitOne(TimeSpan.FromSeconds(60));
+			return output.ToString();
+		}
+
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
+
+		public void Dispose()
+		{
+			string dir = site;
+			Unload();
+			try { Directory.Delete(dir, true); } catch (IOException) { }
+		}
+
+		public void Unload()
+		{
+			HttpRuntime.UnloadAppDomain();
+		}
+
+		class WorkerRequest : SimpleWorkerRequest
+		{
+			readonly byte[] body;
+			public readonly ManualResetEvent Done = new ManualResetEvent(false);
+
+			public WorkerRequest(string page, TextWriter output, byte[] body) : base(page, "", output)
+			{
+				this.body = body;
+			}
+
+			public override string GetHttpVerbName()
+			{
+				return body == null ? "GET" : "POST";
+			}
+
+			public override string GetKnownRequestHeader(int index)
+			{
+				if (body != null && index == HeaderContentType)
+					return "application/x-www-form-urlencoded";
+				if (body != null && index == HeaderContentLength)
+					return body.Length.ToString();
+				return base.GetKnownRequestHeader(index);
+			}
+
+			public override byte[] GetPreloadedEntityBody()
+			{
+				return body;
+			}
+
+			public override bool IsEntireEntityBodyIsPreloaded()
+			{
+				return true;
+			}
+
+			public override void EndOfRequest()
+			{
+				base.EndOfRequest();
+				Done.Set();
+			}
+		}
+	}
+}
