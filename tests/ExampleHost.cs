@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.UI;
+using QuameNix.WebControls;
 
 namespace QuameNix.Tests
 {
@@ -17,17 +19,27 @@ namespace QuameNix.Tests
 	{
 		string site;
 
-		public static ExampleHost Start()
+		public static string Root()
 		{
 			string root = AppDomain.CurrentDomain.BaseDirectory;
 			while (!Directory.Exists(Path.Combine(root, "example")))
 				root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
+			return root;
+		}
 
+		public static ExampleHost Start()
+		{
+			string root = Root();
 			string site = Path.Combine(Path.GetTempPath(), "wcb-site-" + Guid.NewGuid().ToString("N"));
 			Copy(Path.Combine(root, "example"), site);
 			Copy(Path.Combine(root, "001_QuameNix", "web"), site);
 			Directory.CreateDirectory(Path.Combine(site, "bin"));
-			foreach (Type t in new[] { typeof(ExampleHost), typeof(QuameNix.WebControls.WebComboBox) })
+			// The control's dll, the dlls it references that are not in the framework, and this one.
+			string built = AppDomain.CurrentDomain.BaseDirectory;
+			foreach (AssemblyName name in typeof(WebComboBox).Assembly.GetReferencedAssemblies())
+				if (File.Exists(Path.Combine(built, name.Name + ".dll")))
+					File.Copy(Path.Combine(built, name.Name + ".dll"), Path.Combine(site, "bin", name.Name + ".dll"));
+			foreach (Type t in new[] { typeof(ExampleHost), typeof(WebComboBox) })
 				File.Copy(t.Assembly.Location, Path.Combine(site, "bin", Path.GetFileName(t.Assembly.Location)));
 
 			ExampleHost host = (ExampleHost)ApplicationHost.CreateApplicationHost(typeof(ExampleHost), "/", site);
@@ -55,11 +67,24 @@ namespace QuameNix.Tests
 		/// <summary>GET the page when form is null, else POST the form-encoded body.</summary>
 		public string Request(string page, string form)
 		{
-			StringWriter output = new StringWriter();
-			WorkerRequest request = new WorkerRequest(page, output, form == null ? null : Encoding.UTF8.GetBytes(form));
+			return Run(new WorkerRequest(page, new StringWriter(), form == null ? null : Encoding.UTF8.GetBytes(form)));
+		}
+
+		/// <summary>GET the example page and ask its combo for a layout style while it renders.</summary>
+		public string LayoutStyle(string className)
+		{
+			string style = null;
+			WorkerRequest request = new WorkerRequest("Default.aspx", new StringWriter(), null);
+			request.Rendered = page => style = ((WebComboBox)page.FindControl("Country")).GetLayoutStyle(className);
+			Run(request);
+			return style;
+		}
+
+		static string Run(WorkerRequest request)
+		{
 			HttpRuntime.ProcessRequest(request);
 			request.Done.WaitOne(TimeSpan.FromSeconds(60));
-			return output.ToString();
+			return request.Output.ToString();
 		}
 
 		public override object InitializeLifetimeService()
@@ -82,11 +107,23 @@ namespace QuameNix.Tests
 		class WorkerRequest : SimpleWorkerRequest
 		{
 			readonly byte[] body;
+			public readonly TextWriter Output;
 			public readonly ManualResetEvent Done = new ManualResetEvent(false);
+			public Action<Page> Rendered;
 
 			public WorkerRequest(string page, TextWriter output, byte[] body) : base(page, "", output)
 			{
 				this.body = body;
+				Output = output;
+			}
+
+			public override void FlushResponse(bool finalFlush)
+			{
+				Page page = HttpContext.Current == null ? null : HttpContext.Current.Handler as Page;
+				if (Rendered != null && page != null)
+					Rendered(page);
+				Rendered = null;
+				base.FlushResponse(finalFlush);
 			}
 
 			public override string GetHttpVerbName()

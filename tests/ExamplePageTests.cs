@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Xml;
 using Xunit;
 
@@ -57,6 +58,17 @@ namespace QuameNix.Tests
 			Assert.Equal("DK", rows[0].Attributes["value"].Value);
 			Assert.Equal("c0|140px|Denmark c1||DK", Cells(rows[0]));
 			Assert.Equal("c0|140px|Italy c1||IT", Cells(rows[4]));
+		}
+
+		[Fact]
+		public void LayoutStyleIsReadFromTheShippedCss()
+		{
+			string css = File.ReadAllText(Path.Combine(ExampleHost.Root(), "001_QuameNix", "web", "css", "wcb_layouts.css"));
+			int start = css.IndexOf(".Default-frame {") + ".Default-frame {".Length;
+			string body = css.Substring(start, css.IndexOf('}', start) - start);
+
+			Assert.Contains("position:absolute", css.Substring(css.IndexOf(".Default-resultBox {")));
+			Assert.Equal(body, host.LayoutStyle("Default-frame"));
 		}
 
 		static string Cells(XmlNode row)
