@@ -23,7 +23,7 @@ dotnet build 001_QuameNix/QuameNix.WebControls.WebComboBox.csproj
 rm -rf "$site"
 mkdir -p "$site/bin" "$site/nginx"
 cp -r example/. "$site/"
-[ -d 001_QuameNix/web ] && cp -r 001_QuameNix/web/. "$site/"
+cp -r 001_QuameNix/web/. "$site/"
 cp 001_QuameNix/bin/Debug/net48/*.dll "$site/bin/"
 
 cat > "$site/nginx/nginx.conf" <<CONF

@@ -15,10 +15,8 @@ namespace QuameNix.Tests
 	/// pipeline, in its own domain. Test code only: it places a licence in that domain's provider
 	/// cache before any request.
 	/// </summary>
-	public class ExampleHost : MarshalByRefObject, IDisposable
+	public class ExampleHost : MarshalByRefObject
 	{
-		string site;
-
 		public static string Root()
 		{
 			string root = AppDomain.CurrentDomain.BaseDirectory;
@@ -43,15 +41,12 @@ namespace QuameNix.Tests
 				File.Copy(t.Assembly.Location, Path.Combine(site, "bin", Path.GetFileName(t.Assembly.Location)));
 
 			ExampleHost host = (ExampleHost)ApplicationHost.CreateApplicationHost(typeof(ExampleHost), "/", site);
-			host.site = site;
 			host.PlaceLicence();
 			return host;
 		}
 
 		static void Copy(string from, string to)
 		{
-			if (!Directory.Exists(from))
-				return;
 			Directory.CreateDirectory(to);
 			foreach (string file in Directory.GetFiles(from))
 				File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
@@ -67,14 +62,14 @@ namespace QuameNix.Tests
 		/// <summary>GET the page when form is null, else POST the form-encoded body.</summary>
 		public string Request(string page, string form)
 		{
-			return Run(new WorkerRequest(page, new StringWriter(), form == null ? null : Encoding.UTF8.GetBytes(form)));
+			return Run(new WorkerRequest(page, form == null ? null : Encoding.UTF8.GetBytes(form)));
 		}
 
 		/// <summary>GET the example page and ask its combo for a layout style while it renders.</summary>
 		public string LayoutStyle(string className)
 		{
 			string style = null;
-			WorkerRequest request = new WorkerRequest("Default.aspx", new StringWriter(), null);
+			WorkerRequest request = new WorkerRequest("Default.aspx", null);
 			request.Rendered = page => style = ((WebComboBox)page.FindControl("Country")).GetLayoutStyle(className);
 			Run(request);
 			return style;
@@ -92,16 +87,22 @@ namespace QuameNix.Tests
 			return null;
 		}
 
-		public void Dispose()
+		/// <summary>From the test domain: unloads the hosted domain, then deletes its site.</summary>
+		public static void Stop(ExampleHost host)
 		{
-			string dir = site;
-			Unload();
-			try { Directory.Delete(dir, true); } catch (IOException) { }
+			string site = host.SitePath;
+			AppDomain.Unload(host.Domain);
+			Directory.Delete(site, true);
 		}
 
-		public void Unload()
+		public string SitePath
 		{
-			HttpRuntime.UnloadAppDomain();
+			get { return HttpRuntime.AppDomainAppPath; }
+		}
+
+		public AppDomain Domain
+		{
+			get { return AppDomain.CurrentDomain; }
 		}
 
 		class WorkerRequest : SimpleWorkerRequest
@@ -111,7 +112,11 @@ namespace QuameNix.Tests
 			public readonly ManualResetEvent Done = new ManualResetEvent(false);
 			public Action<Page> Rendered;
 
-			public WorkerRequest(string page, TextWriter output, byte[] body) : base(page, "", output)
+			public WorkerRequest(string page, byte[] body) : this(page, new StringWriter(), body)
+			{
+			}
+
+			WorkerRequest(string page, TextWriter output, byte[] body) : base(page, "", output)
 			{
 				this.body = body;
 				Output = output;

@@ -11,7 +11,7 @@ namespace QuameNix.Tests
 
 		public void Dispose()
 		{
-			Host.Dispose();
+			ExampleHost.Stop(Host);
 		}
 	}
 
