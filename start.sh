@@ -28,6 +28,7 @@ cp 001_QuameNix/bin/Debug/net48/*.dll "$site/bin/"
 
 cat > "$site/nginx/nginx.conf" <<CONF
 daemon off;
+user $(id -un) $(id -gn);
 pid $site/nginx/nginx.pid;
 error_log $site/nginx/error.log;
 events { worker_connections 64; }
