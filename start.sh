@@ -3,6 +3,7 @@
 # files, bin/), then runs fastcgi-mono-server4 and nginx on loopback until Ctrl+C.
 # Settings: PORT (nginx, default 8080), FASTCGI_PORT (default 9000).
 set -euo pipefail
+PATH=$PATH:/usr/sbin
 cd "$(dirname "$0")"
 root=$(pwd)
 port=${PORT:-8080}
