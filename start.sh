@@ -39,6 +39,8 @@ http {
 	client_body_temp_path $site/nginx/body;
 	fastcgi_temp_path $site/nginx/fastcgi;
 	proxy_temp_path $site/nginx/proxy;
+	scgi_temp_path $site/nginx/scgi;
+	uwsgi_temp_path $site/nginx/uwsgi;
 	server {
 		listen 127.0.0.1:$port;
 		root $site;
