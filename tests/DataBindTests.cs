@@ -76,6 +76,9 @@ namespace QuameNix.Tests
 			WebComboBox combo = Combo(set);
 			combo.DataMember = "Countries";
 			Assert.Equal(expected, Bound(combo));
+			// With DataMember left empty, the first table.
+			set.Tables.Remove("Other");
+			Assert.Equal(expected, Bound(Combo(set)));
 
 			Assert.Equal("r0=a:a|a r1=b:b|b", Bound(Combo(new List<string> { "a", "b" })));
 		}

@@ -2106,6 +2106,7 @@ namespace QuameNix.WebControls
 
 				htmlStyle += "overflow: -moz-scrollbars-vertical;"; 
 				output.WriteAttribute("style", htmlStyle);
+				output.Write(HtmlTextWriter.TagRightChar);
 
 				output.AddAttribute(HtmlTextWriterAttribute.Cellpadding, "0");
 				output.AddAttribute(HtmlTextWriterAttribute.Cellspacing, "0");
@@ -2291,14 +2292,15 @@ namespace QuameNix.WebControls
 
 			IList list;
 
-			// For a DataSet, DataMember selects the table. Rows are taken from that table's
-			// DefaultView, so its sort and filter settings apply.
+			// For a DataSet, DataMember selects the table, the first one when it is empty. Rows are
+			// taken from that table's DefaultView, so its sort and filter settings apply.
 			if ( this.DataSource is DataView )
 				list = (IList) this.DataSource;
 			else if ( this.DataSource is DataTable )
 				list = ((DataTable)this.DataSource).DefaultView;
 			else if ( this.DataSource is DataSet )
-				list = ((DataSet)this.DataSource).Tables[this.DataMember].DefaultView;
+				list = ( this.DataMember == string.Empty ? ((DataSet)this.DataSource).Tables[0]
+					: ((DataSet)this.DataSource).Tables[this.DataMember] ).DefaultView;
 			else
 				list = (IList) this.DataSource;
 
