@@ -66,8 +66,8 @@ namespace QuameNix.WebControls
 				{
 					CreateBindCtx( 0, out oBindCtx );
 					prgelt[0].GetDisplayName( oBindCtx, null, out strDispName );
-					// The right part is the current process id, so only the IDE instance hosting
-					// this designer matches, not other open instances.
+					// The right part is ":" and the current process id, so only the IDE instance
+					// hosting this designer matches, not other open instances.
 					if( strDispName.StartsWith( left ) && strDispName.EndsWith( right ) )
 					{
 						oRunningObjectTable.GetObject( prgelt[0], out oObject );
@@ -82,8 +82,8 @@ namespace QuameNix.WebControls
 		}
 		private void init()
 		{
-			// Passes the process id as a decimal string to match the end of the display name.
-			GetMSDEVFromGIT( "!VisualStudio.DTE.7", System.Diagnostics.Process.GetCurrentProcess().Id.ToString() );
+			// Passes ":" and the process id as a decimal string to match the end of the display name.
+			GetMSDEVFromGIT( "!VisualStudio.DTE.7", ":" + System.Diagnostics.Process.GetCurrentProcess().Id.ToString() );
 			if( this._oDTE != null )
 			{
 				EnvDTE.Projects projects = _oDTE.Solution.Projects;

@@ -107,7 +107,8 @@ namespace QuameNix.WebControls
 				output_writer.RenderEndTag();
 				//end Search button span
 
-				//end td, tr and table
+				//end td, tr, table and span
+				output_writer.RenderEndTag();
 				output_writer.RenderEndTag();
 				output_writer.RenderEndTag();
 				output_writer.RenderEndTag();
