@@ -34,64 +34,76 @@ namespace QuameNix.WebControls.WebComboBox
 		{
 			System.Type t = System.Type.GetTypeFromProgID( "VisualStudio.DTE.7.1" );
 			DTE vsMaster           = (DTE)System.Activator.CreateInstance( t, true );						
-			EnvDTE.Window toolBox = vsMaster.Windows.Item("{B1E99781-AB81-11D0-B683-00AA00A3EE26}");
-			ToolBoxTabs tboxTabs = ((ToolBox)toolBox.Object).ToolBoxTabs; 
-			int tboxTabIndex;
-			ToolBoxTab tboxTab = null;
-			// Toolbox collections are indexed from 1 through Count.
-			for(tboxTabIndex=1; tboxTabIndex<=tboxTabs.Count; tboxTabIndex++)
+			try
 			{
-				tboxTab = tboxTabs.Item(tboxTabIndex);
-				if( tboxTab.Name.Equals( tabName ) ) break;
-			}
-			// The loop only runs past Count when no tab matched, so the tab is created only in
-			// that case.
-			if( tboxTabIndex > tboxTabs.Count )
-				tboxTab = tboxTabs.Add( tabName );
+				EnvDTE.Window toolBox = vsMaster.Windows.Item("{B1E99781-AB81-11D0-B683-00AA00A3EE26}");
+				ToolBoxTabs tboxTabs = ((ToolBox)toolBox.Object).ToolBoxTabs; 
+				int tboxTabIndex;
+				ToolBoxTab tboxTab = null;
+				// Toolbox collections are indexed from 1 through Count.
+				for(tboxTabIndex=1; tboxTabIndex<=tboxTabs.Count; tboxTabIndex++)
+				{
+					tboxTab = tboxTabs.Item(tboxTabIndex);
+					if( tboxTab.Name.Equals( tabName ) ) break;
+				}
+				// The loop only runs past Count when no tab matched, so the tab is created only in
+				// that case.
+				if( tboxTabIndex > tboxTabs.Count )
+					tboxTab = tboxTabs.Add( tabName );
 			
-			toolBox.Visible = true;
-			toolBox.DTE.ExecuteCommand("View.PropertiesWindow","");
+				toolBox.Visible = true;
+				toolBox.DTE.ExecuteCommand("View.PropertiesWindow","");
 
-			tboxTab.Activate();
-			tboxTab.ToolBoxItems.Item(1).Select();
+				tboxTab.Activate();
+				tboxTab.ToolBoxItems.Item(1).Select();
 
-			tboxTab.ToolBoxItems.Add(componentName, (object)componentPath, vsToolBoxItemFormat.vsToolBoxItemFormatDotNETComponent );
-			// Closes the environment instance created above.
-			vsMaster.Quit();
+				tboxTab.ToolBoxItems.Add(componentName, (object)componentPath, vsToolBoxItemFormat.vsToolBoxItemFormatDotNETComponent );
+			}
+			finally
+			{
+				// Closes the environment instance created above, also when a toolbox call throws.
+				vsMaster.Quit();
+			}
 		}
 
 		private void RemoveItem( string tabName, string componentName )
 		{
 			System.Type t = System.Type.GetTypeFromProgID( "VisualStudio.DTE.7.1" );
 			DTE vsMaster           = (DTE)System.Activator.CreateInstance( t, true );						
-			EnvDTE.Window toolBox = vsMaster.Windows.Item("{B1E99781-AB81-11D0-B683-00AA00A3EE26}");
-
-			ToolBoxTabs tboxTabs = ((ToolBox)toolBox.Object).ToolBoxTabs; 
-
-			int tboxTabIndex;
-			ToolBoxTab tboxTab = null;
-			for(tboxTabIndex=1; tboxTabIndex<=tboxTabs.Count; tboxTabIndex++)
+			try
 			{
-				tboxTab = tboxTabs.Item(tboxTabIndex);
-				if( tboxTab.Name.Equals( tabName ) ) break;
-			}
+				EnvDTE.Window toolBox = vsMaster.Windows.Item("{B1E99781-AB81-11D0-B683-00AA00A3EE26}");
 
-			if( tboxTabIndex <= tboxTabs.Count )
-			{
-				int tboxItemIndex;
-				ToolBoxItem tboxItem = null;
-				for( tboxItemIndex=1; tboxItemIndex<=tboxTab.ToolBoxItems.Count; tboxItemIndex++ )
+				ToolBoxTabs tboxTabs = ((ToolBox)toolBox.Object).ToolBoxTabs; 
+
+				int tboxTabIndex;
+				ToolBoxTab tboxTab = null;
+				for(tboxTabIndex=1; tboxTabIndex<=tboxTabs.Count; tboxTabIndex++)
 				{
-					tboxItem = tboxTab.ToolBoxItems.Item(tboxItemIndex);
-					if( tboxItem.Name == componentName ) break;
+					tboxTab = tboxTabs.Item(tboxTabIndex);
+					if( tboxTab.Name.Equals( tabName ) ) break;
 				}
-				// Deletes only when the search stopped on a match.
-				if(tboxItemIndex <= tboxTab.ToolBoxItems.Count ) tboxItem.Delete();
-				// One remaining item after the deletion is treated as an empty tab, so the tab is
-				// removed as well.
-				if(tboxTab.ToolBoxItems.Count == 1) tboxTab.Delete();
+
+				if( tboxTabIndex <= tboxTabs.Count )
+				{
+					int tboxItemIndex;
+					ToolBoxItem tboxItem = null;
+					for( tboxItemIndex=1; tboxItemIndex<=tboxTab.ToolBoxItems.Count; tboxItemIndex++ )
+					{
+						tboxItem = tboxTab.ToolBoxItems.Item(tboxItemIndex);
+						if( tboxItem.Name == componentName ) break;
+					}
+					// Deletes only when the search stopped on a match.
+					if(tboxItemIndex <= tboxTab.ToolBoxItems.Count ) tboxItem.Delete();
+					// One remaining item after the deletion is treated as an empty tab, so the tab is
+					// removed as well.
+					if(tboxTab.ToolBoxItems.Count == 1) tboxTab.Delete();
+				}
 			}
-			vsMaster.Quit();
+			finally
+			{
+				vsMaster.Quit();
+			}
 		}
 		
 	}
