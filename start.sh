@@ -19,13 +19,13 @@ if [ -n "$missing" ]; then
 	DEBIAN_FRONTEND=noninteractive apt-get install -y $missing
 fi
 
-dotnet build 001_QuameNix/QuameNix.WebControls.WebComboBox.csproj
+dotnet build QuameNix.WebControls.WebComboBox/QuameNix.WebControls.WebComboBox.csproj
 
 rm -rf "$site"
 mkdir -p "$site/bin" "$site/nginx"
 cp -r example/. "$site/"
-cp -r 001_QuameNix/web/. "$site/"
-cp 001_QuameNix/bin/Debug/net48/*.dll "$site/bin/"
+cp -r QuameNix.WebControls.WebComboBox/web/. "$site/"
+cp QuameNix.WebControls.WebComboBox/bin/Debug/net48/*.dll "$site/bin/"
 
 cat > "$site/nginx/nginx.conf" <<CONF
 daemon off;

@@ -30,7 +30,7 @@ namespace QuameNix.Tests
 			string root = Root();
 			string site = Path.Combine(Path.GetTempPath(), "wcb-site-" + Guid.NewGuid().ToString("N"));
 			Copy(Path.Combine(root, "example"), site);
-			Copy(Path.Combine(root, "001_QuameNix", "web"), site);
+			Copy(Path.Combine(root, "QuameNix.WebControls.WebComboBox", "web"), site);
 			Directory.CreateDirectory(Path.Combine(site, "bin"));
 			// The control's dll, the dlls it references that are not in the framework, and this one.
 			string built = AppDomain.CurrentDomain.BaseDirectory;

@@ -63,7 +63,7 @@ namespace QuameNix.Tests
 		[Fact]
 		public void LayoutStyleIsReadFromTheShippedCss()
 		{
-			string css = File.ReadAllText(Path.Combine(ExampleHost.Root(), "001_QuameNix", "web", "css", "wcb_layouts.css"));
+			string css = File.ReadAllText(Path.Combine(ExampleHost.Root(), "QuameNix.WebControls.WebComboBox", "web", "css", "wcb_layouts.css"));
 			int start = css.IndexOf(".Default-frame {") + ".Default-frame {".Length;
 			string body = css.Substring(start, css.IndexOf('}', start) - start);
 
