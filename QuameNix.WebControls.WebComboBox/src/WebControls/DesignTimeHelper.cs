@@ -25,13 +25,7 @@ namespace QuameNix.WebControls
 
 		~DesignTimeHelper()
 		{
-			try
-			{
-				_oDTE = null;
-			}
-			finally
-			{
-			}
+			_oDTE = null;
 		}
 
 		private ArrayList fullPathList = new ArrayList();
