@@ -2531,14 +2531,14 @@ namespace QuameNix.WebControls
 			// once for each occurrence.
 			string	classPattern = @"\.(?<l>.*?)-header";
 			Regex	classRegex = new Regex(classPattern,RegexOptions.IgnoreCase);
-			string	lookupIesCss;
+			string	layoutsCssPath;
 
-			lookupIesCss = LayoutsFilePath;
+			layoutsCssPath = LayoutsFilePath;
 
-			if ( lookupIesCss != "" )
+			if ( layoutsCssPath != "" )
 			{
 				// Opens the layouts css file.
-				StreamReader sReader = new StreamReader(lookupIesCss);
+				StreamReader sReader = new StreamReader(layoutsCssPath);
 				string line;
 				
 				// Reading line by line searching for the class name
@@ -2612,14 +2612,14 @@ namespace QuameNix.WebControls
 			string	classStylePattern = @"\." + className + @"\s*{(?<l>.*?)}";
 			Regex	classStyleRegex = new Regex(classStylePattern,RegexOptions.IgnoreCase);
 			string	theStyle = "";
-			string	lookupIesCss;
+			string	layoutsCssPath;
 
-			lookupIesCss = LayoutsFilePath;
+			layoutsCssPath = LayoutsFilePath;
 
-			if ( lookupIesCss != "" )
+			if ( layoutsCssPath != "" )
 			{
 				// Opens the layouts css file.
-				StreamReader sReader = new StreamReader(lookupIesCss);
+				StreamReader sReader = new StreamReader(layoutsCssPath);
 
 				string input = sReader.ReadToEnd();
 
