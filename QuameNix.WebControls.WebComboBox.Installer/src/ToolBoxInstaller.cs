@@ -57,7 +57,7 @@ namespace QuameNix.WebControls.WebComboBox
 				tboxTab.Activate();
 				tboxTab.ToolBoxItems.Item(1).Select();
 
-				tboxTab.ToolBoxItems.Add(componentName, (object)componentPath, vsToolBoxItemFormat.vsToolBoxItemFormatDotNETComponent );
+				tboxTab.ToolBoxItems.Add(componentName, componentPath, vsToolBoxItemFormat.vsToolBoxItemFormatDotNETComponent );
 			}
 			finally
 			{

@@ -1536,8 +1536,8 @@ namespace QuameNix.WebControls
 			object moreButtonOverStyleState = ( this.moreButtonOverStyle != null? ((IStateManager)this.moreButtonOverStyle).SaveViewState(): null );
 			object rowStyleState			= ( this.rowStyle != null			? ((IStateManager)this.rowStyle).SaveViewState()			: null );
 			object selectedRowStyleState	= ( this.selectedRowStyle != null	? ((IStateManager)this.selectedRowStyle).SaveViewState()	: null );
-			object columnsState				= ( this.columns != null			? ((IStateManager)this.columns).SaveViewState()				: null );
-			object serviceButtonsState		= ( this.serviceButtons != null     ? ((IStateManager)this.serviceButtons).SaveViewState()      : null );
+			object columnsState				= ( this.columns != null			? this.columns.SaveViewState()								: null );
+			object serviceButtonsState		= ( this.serviceButtons != null     ? this.serviceButtons.SaveViewState()                       : null );
 			// The slot order here is the contract with LoadViewState, which reads the same slots
 			// by index 0 to 13. Adding or reordering a style means changing both methods together.
 			object[] state = {baseState, frameStyleState, frameOverStyleState, headerStyleState, 
@@ -1589,10 +1589,10 @@ namespace QuameNix.WebControls
 				((IStateManager)this.selectedRowStyle).TrackViewState();
 
 			if ( this.columns != null )
-				((IStateManager)this.columns).TrackViewState();
+				this.columns.TrackViewState();
 
 			if ( this.serviceButtons != null )
-				((IStateManager)this.serviceButtons).TrackViewState();
+				this.serviceButtons.TrackViewState();
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -1641,10 +1641,10 @@ namespace QuameNix.WebControls
 					((IStateManager)this.SelectedRowStyle).LoadViewState(myState[11]);
 
 				if (myState[12] != null)
-					((IStateManager)this.Columns).LoadViewState(myState[12]);
+					this.Columns.LoadViewState(myState[12]);
 
 				if (myState[13] != null)
-					((IStateManager)this.ServiceButtons).LoadViewState(myState[13]);
+					this.ServiceButtons.LoadViewState(myState[13]);
 
 				// These casts assume SaveViewState wrote every key. Unboxing a missing bool, int
 				// or enum entry would throw, whereas a missing string entry just becomes null.
@@ -2335,7 +2335,7 @@ namespace QuameNix.WebControls
 			// items gives 39/20 = 1, plus 1, which is 2. With 0 items, -1/20 truncates to 0, so
 			// the result is still 1 page.
 			if ( this.PageSize > 0 )
-				this.pageCount = (int)Math.Floor((double)((nRow-1)/this.PageSize))+1;
+				this.pageCount = ((nRow-1)/this.PageSize)+1;
 			else
 				this.pageCount = 1;
 
@@ -2547,7 +2547,7 @@ namespace QuameNix.WebControls
 					MatchCollection mVals = classRegex.Matches(line); 
 
 					foreach(Match match in mVals ) 
-						aList.Add(((Capture)match.Groups["l"]).Value);
+						aList.Add(match.Groups["l"].Value);
 
 				}					
 				// Closes the stream.
@@ -2627,7 +2627,7 @@ namespace QuameNix.WebControls
 				// Match never returns null. When nothing matches, the group value is empty, so the
 				// method returns "".
 				if ( matchStyle != null )
-					theStyle = ((Capture)matchStyle.Groups["l"]).Value;
+					theStyle = matchStyle.Groups["l"].Value;
 
 				sReader.Close();
 			}

@@ -245,7 +245,7 @@ namespace QuameNix.WebControls
             
             foreach (WebComboBoxColumn web_combo_box_column in this.InnerList)
             {
-                object saved_state = (web_combo_box_column != null) ? ((IStateManager) web_combo_box_column).SaveViewState() : null;
+                object saved_state = (web_combo_box_column != null) ? web_combo_box_column.SaveViewState() : null;
                 results.Add(saved_state);
             }
             return results.ToArray(typeof(object));
