@@ -148,13 +148,11 @@ namespace QuameNix.WebControls
         public object SaveViewState()
         {
             ArrayList results = new ArrayList();
-            object saved_state_object;
                        
             foreach (WebComboBoxServiceButton wcb_service_btn in this.InnerList)
             {
-                saved_state_object = (wcb_service_btn != null) ? ((IStateManager) wcb_service_btn).SaveViewState() : null;
-                // The button itself is added, not saved_state_object, so a null button adds a null
-                // entry. The per-button SaveViewState result also returns that same object.
+                // The button itself is added, which is also what its SaveViewState returns, so a
+                // null button adds a null entry.
                 results.Add(wcb_service_btn);
             }
             
