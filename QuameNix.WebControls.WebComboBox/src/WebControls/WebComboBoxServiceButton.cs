@@ -169,9 +169,9 @@ namespace QuameNix.WebControls
             {
                 object[] state = (object[]) savedState;
 
-                for (int wcbcss_index = 0; wcbcss_index < state.Length; wcbcss_index++)
-                    if (state[wcbcss_index] != null)
-                        ((IStateManager) this.InnerList[wcbcss_index]).LoadViewState(state[wcbcss_index]);
+                for (int i = 0; i < state.Length; i++)
+                    if (state[i] != null)
+                        ((IStateManager) this.InnerList[i]).LoadViewState(state[i]);
             }
         }
         #endregion
