@@ -105,7 +105,7 @@ namespace QuameNix.WebControls
 		private int resultBoxOffsetY;
 
 		/// <summary>
-		/// 	Number of seconds to delay a request after change the combo's text.
+		/// 	Number of milliseconds to delay a request after change the combo's text.
 		/// </summary>
 		private int latency;
 
